@@ -1,0 +1,46 @@
+using System;
+using System.Windows.Forms;
+
+namespace ES3002E
+{
+    /// <summary>
+    /// Main window. Serial reaches its controls through m_FromShow; the timers here drive Serial's
+    /// steps.
+    /// </summary>
+    public partial class FromShow : Form
+    {
+        public static FromShow m_FromShow;
+
+        public FromShow()
+        {
+            InitializeComponent();
+            m_FromShow = this;
+        }
+
+        // Mono never raises SerialPort.DataReceived, so the port is polled.
+        private void receiveTimer_Tick(object sender, EventArgs e)
+        {
+            Serial.port_DataReceived();
+            Serial.Serial_Process();
+        }
+
+        private void connectTimer_Tick(object sender, EventArgs e)
+        {
+            Serial.Serial_Connect();
+        }
+
+        private void uploadTimer_Tick(object sender, EventArgs e)
+        {
+            Serial.Serial_Connect1();
+        }
+
+        // Serial_Process's 0x81 branch requests the following records and ends the download.
+        private void downloadButton_Click(object sender, EventArgs e)
+        {
+            dataGridView.Rows.Clear();
+            Serial.readindex = 1;
+            Serial.Upload_Flag = 1;
+            Serial.Send_data(Serial.CMD_Upload, 3);
+        }
+    }
+}
