@@ -15,6 +15,8 @@ namespace ES3002E
         {
             InitializeComponent();
             m_FromShow = this;
+            modeBox.SelectedIndex = 0;
+            languageBox.SelectedIndex = 0;
         }
 
         // Mono never raises SerialPort.DataReceived, so the port is polled.
@@ -41,6 +43,31 @@ namespace ES3002E
             Serial.readindex = 1;
             Serial.Upload_Flag = 1;
             Serial.Send_data(Serial.CMD_Upload, 3);
+        }
+
+        // Item i is the screen of record kind i + 1.
+        private void modeBox_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            Serial.LCDmode = modeBox.SelectedIndex + 1;
+        }
+
+        // 0 English, 1 Chinese.
+        private void languageBox_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            Serial.Language = (byte)languageBox.SelectedIndex;
+        }
+
+        // A test still running (save state 1) cannot be saved; Serial_Process then says so.
+        private void saveButton_Click(object sender, EventArgs e)
+        {
+            if (Serial.save == 1)
+            {
+                Serial.text = 1;
+            }
+            else
+            {
+                dataGridView.Rows.Add((dataGridView.Rows.Count + 1).ToString(), modeBox.Text, textBox2.Text, textBox3.Text, textBox4.Text);
+            }
         }
     }
 }

@@ -152,5 +152,46 @@ namespace ES3002E.Tests
             Assert.Equal("No data stored on the device!", Download());
             Assert.Empty(Rows());
         }
+
+        [Fact]
+        public void ScreenMode_ShowsTheValuesOnceTheMetersModeIsSelected()
+        {
+            Live("987 45 1200 0x01 0x11 0x22 3 2 0");
+            Pump(() => form.label10.Text == "The interface does not match, please select");
+            Assert.Equal("", form.textBox2.Text);
+            form.modeBox.SelectedItem = "Ac ground resistance";
+            Pump(() => form.textBox2.Text != "");
+            Assert.Equal(new[] { "98.7Ω", "4.5Ω", "12.00KΩ", "Test is finished" },
+                new[] { form.textBox2.Text, form.textBox3.Text, form.textBox4.Text, form.label10.Text });
+        }
+
+        [Fact]
+        public void Language_ChineseShowsTheStateAndTheDownloadInChinese()
+        {
+            Records("3 0x02 0x01 0x21 0 1234 567 89");
+            form.languageBox.SelectedItem = "中文";
+            Pump(() => form.serial_state.Text == "连接成功！");
+            Assert.Equal("获取数据完毕！", Download());
+            Assert.Equal(new[] { new[] { "1", "交流接地电阻", "12.34Ω", "56.7Ω", "8.9KΩ" } }, Rows());
+        }
+
+        [Fact]
+        public void Save_FailsDuringATestAndAddsTheFinishedReading()
+        {
+            Live("2305 0 0 0x51 0xB0 0xB0 1 1 0");
+            Pump(() => form.label10.Text == "under test...");
+            form.saveButton.PerformClick();
+            Pump(() => form.label10.Text == "Failed to save during testing");
+            Assert.Empty(Rows());
+            Live(FinishedVoltage);
+            Pump(() => form.label10.Text == "Test is finished");
+            form.saveButton.PerformClick();
+            form.saveButton.PerformClick();
+            Assert.Equal(new[]
+            {
+                new[] { "1", "Alternating voltage", "230.5V", "---", "---" },
+                new[] { "2", "Alternating voltage", "230.5V", "---", "---" },
+            }, Rows());
+        }
     }
 }
