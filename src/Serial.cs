@@ -199,9 +199,10 @@ namespace ES3002E
                     {
                         Crc16 crc16 = new Crc16();
                         int rssi = 21;
-                        // The frame is accepted only if the two bytes reached through the length
-                        // byte read 21, high byte first. Send_data appends the same fixed trailer.
-                        if( rssi == (RxData[3 + RxData[i+2] -2] << 8 | RxData[3 + RxData[i + 2] - 1 ]) ) 
+                        // The frame is accepted only if its last two bytes, found through its
+                        // length byte, read 21, high byte first. Send_data appends the same fixed
+                        // trailer.
+                        if( rssi == (RxData[i + 3 + RxData[i+2] -2] << 8 | RxData[i + 3 + RxData[i + 2] - 1 ]) ) 
                         {
                             // 0x80 is the handshake reply and carries the live reading. It holds
                             // three 16-bit values at i+5 to i+10 and three unit bytes at i+11 to

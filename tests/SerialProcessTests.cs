@@ -97,6 +97,13 @@ namespace ES3002E.Tests
         }
 
         [Fact]
+        public void Frame_AfterAStrayByteIsRead()
+        {
+            Receive(new byte[] { 0x00 }.Concat(Reading(0x01, 0x11, 0x21, 1, 2)).ToArray());
+            Assert.Equal(new[] { "123.4Ω", "56.7Ω", "70.0KΩ", "Test is finished" }, Shown());
+        }
+
+        [Fact]
         public void Download_ShowsRecordsByKindAndOverload()
         {
             Serial.Upload_Flag = 1;
