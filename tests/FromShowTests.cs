@@ -17,7 +17,7 @@ namespace ES3002E.Tests
     /// </summary>
     public class FromShowTests : IDisposable
     {
-        internal const string Connected = "Successfu lconnection！";
+        const string Connected = "Successfu lconnection！";
         const string FinishedVoltage = "2305 0 0 0x51 0xB0 0xB0 1 2 0";
         readonly FromShow form;
 
