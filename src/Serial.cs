@@ -12,11 +12,11 @@ namespace ES3002E
     class Serial
     {
         /// <summary>
-        /// Downloaded records, one row per record at row readindex - 1, so at most 500 records fit.
+        /// Downloaded records, one row per record at row readindex - 1; every 16-bit record number fits.
         /// Columns 0 to 4 keep the raw kind and unit bytes; columns 5 to 7 keep the three 16-bit
         /// values.
         /// </summary>
-        public static int[,] readdata = new int[500, 14];
+        public static int[,] readdata = new int[65536, 14];
         /// <summary>
         /// Only row 0 is used. It holds the latest live reading from a handshake reply.
         /// </summary>

@@ -38,7 +38,7 @@ namespace ES3002E.Tests
         /// <summary>A record reply with the values 1234, 567 and 700.</summary>
         static byte[] Record(int number, byte kind, byte unit1, byte unit2, byte unit3)
         {
-            return Frame(0x81, 0x01, 0x00, (byte)number, kind, unit1, unit2, unit3, 0, 0x04, 0xD2, 0x02, 0x37, 0x02, 0xBC);
+            return Frame(0x81, 0x01, (byte)(number >> 8), (byte)number, kind, unit1, unit2, unit3, 0, 0x04, 0xD2, 0x02, 0x37, 0x02, 0xBC);
         }
 
         static void Receive(byte[] batch)
@@ -117,6 +117,15 @@ namespace ES3002E.Tests
             Assert.Equal(new[] { "3", "Ac ground resistance", "0L", "---", "---" }, Row(2));
             Assert.Equal(new[] { "4", "Alternating current", "12.34mA", "---", "---" }, Row(3));
             Assert.Equal(new string[] { "5", null, null, null, null }, Row(4));
+        }
+
+        [Fact]
+        public void Download_AddsRecordsPastTheFiveHundredth()
+        {
+            Serial.Upload_Flag = 1;
+            for (int number = 1; number <= 501; number++)
+                Receive(Record(number, 1, 0x51, 0xB0, 0xB0));
+            Assert.Equal(new[] { "501", "Alternating voltage", "123.4V", "---", "---" }, Row(500));
         }
 
         [Fact]
