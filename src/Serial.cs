@@ -197,7 +197,6 @@ namespace ES3002E
                     // Bytes before a 0xFF 0xAA header are skipped one at a time.
                     if ((RxData[i] == 0xFF) && (RxData[i+1] == 0xAA))
                     {
-                        Crc16 crc16 = new Crc16();
                         int rssi = 21;
                         // The frame is accepted only if its last two bytes, found through its
                         // length byte, read 21, high byte first. Send_data appends the same fixed
