@@ -197,11 +197,11 @@ namespace ES3002E
                     // Bytes before a 0xFF 0xAA header are skipped one at a time.
                     if ((RxData[i] == 0xFF) && (RxData[i+1] == 0xAA))
                     {
-                        int rssi = 21;
+                        int trailer = 21;
                         // The frame is accepted only if its last two bytes, found through its
                         // length byte, read 21, high byte first. Send_data appends the same fixed
                         // trailer.
-                        if( rssi == (RxData[i + 3 + RxData[i+2] -2] << 8 | RxData[i + 3 + RxData[i + 2] - 1 ]) ) 
+                        if( trailer == (RxData[i + 3 + RxData[i+2] -2] << 8 | RxData[i + 3 + RxData[i + 2] - 1 ]) ) 
                         {
                             // 0x80 is the handshake reply and carries the live reading. It holds
                             // three 16-bit values at i+5 to i+10 and three unit bytes at i+11 to
@@ -649,7 +649,7 @@ namespace ES3002E
         public static void Send_data(byte[] str, byte len)
         {
             byte[] a=new byte[25];
-            int rssi = 21;
+            int trailer = 21;
             a[0] = 0xFF;
             a[1] = 0xAA;
             a[2] =(byte)( len+2);
@@ -657,8 +657,8 @@ namespace ES3002E
             {
                 a[i+3] = str[i];
             }
-            a[len + 3] = (byte)(rssi >> 8);
-            a[len + 4] = (byte)rssi;
+            a[len + 3] = (byte)(trailer >> 8);
+            a[len + 4] = (byte)trailer;
             try
             {
                 FromShow.m_FromShow.serialPort.Write(a, 0, len + 5);
