@@ -92,7 +92,7 @@ namespace ES3002E
         /// shown as "0L". 11 in both secondary unit bytes means those values are absent and are
         /// shown as "---".
         /// </summary>
-        public static string[] Show_Uint = {"Ω","Ω","KΩ","Ωm","KΩm","V","m","mA","A" };
+        public static string[] Show_Unit = {"Ω","Ω","KΩ","Ωm","KΩm","V","m","mA","A" };
         /// <summary>
         /// Indexed by the low nibble of a unit byte, which must be 0 to 3. The raw value is divided
         /// by 10 to this power and printed with the matching Pointstr format. Example: raw 1234
@@ -248,7 +248,7 @@ namespace ES3002E
                                         text = 0;
                                         if (unit11 != 10)
                                         {
-                                            FromShow.m_FromShow.textBox2.Text = ((float)data[0, 0] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Uint[unit11];
+                                            FromShow.m_FromShow.textBox2.Text = ((float)data[0, 0] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Unit[unit11];
 
                                             // 11 in both secondary unit bytes marks them as having
                                             // no value.
@@ -263,11 +263,11 @@ namespace ES3002E
                                                 if (unit12 == 10)
                                                     FromShow.m_FromShow.textBox3.Text = "0L";
                                                 else
-                                                    FromShow.m_FromShow.textBox3.Text = ((float)data[0, 1] / Math.Pow(10, Point[unit2])).ToString(Pointstr[unit2]) + Show_Uint[unit12];
+                                                    FromShow.m_FromShow.textBox3.Text = ((float)data[0, 1] / Math.Pow(10, Point[unit2])).ToString(Pointstr[unit2]) + Show_Unit[unit12];
                                                 if (unit22 == 10)
                                                     FromShow.m_FromShow.textBox4.Text = "0L";
                                                 else
-                                                    FromShow.m_FromShow.textBox4.Text = ((float)data[0, 2] / Math.Pow(10, Point[unit21])).ToString(Pointstr[unit21]) + Show_Uint[unit22];
+                                                    FromShow.m_FromShow.textBox4.Text = ((float)data[0, 2] / Math.Pow(10, Point[unit21])).ToString(Pointstr[unit21]) + Show_Unit[unit22];
                                             }
                                         }
                                         else
@@ -379,7 +379,7 @@ namespace ES3002E
                                             Console.WriteLine(unit11);
                                             if (unit11 != 10)
                                             {
-                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Uint[unit11];
+                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Unit[unit11];
 
                                             }
                                             else
@@ -403,16 +403,16 @@ namespace ES3002E
 
                                         if (unit11 != 10)
                                             {
-                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Uint[unit11];
+                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Unit[unit11];
 
                                                 if (unit12 == 10)
                                                     FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = "0L";
                                                 else
-                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = ((float)readdata[readindex - 1, 6]/ Math.Pow(10, Point[unit2])).ToString(Pointstr[unit2]) + Show_Uint[unit12];
+                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = ((float)readdata[readindex - 1, 6]/ Math.Pow(10, Point[unit2])).ToString(Pointstr[unit2]) + Show_Unit[unit12];
                                                 if (unit22 == 10)
                                                     FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = "0L";
                                                 else
-                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = ((float)readdata[readindex - 1, 7] / Math.Pow(10, Point[unit21])).ToString(Pointstr[unit21]) + Show_Uint[unit22];
+                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = ((float)readdata[readindex - 1, 7] / Math.Pow(10, Point[unit21])).ToString(Pointstr[unit21]) + Show_Unit[unit22];
                                             }
                                             else
                                             {
@@ -436,7 +436,7 @@ namespace ES3002E
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "Ac ground resistance";
                                         if (unit11 != 10)
                                         {
-                                            FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Uint[unit11];
+                                            FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Unit[unit11];
                                             if (unit12 == 11 && unit22 == 11)
                                             {
                                                 FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = "---";
@@ -447,11 +447,11 @@ namespace ES3002E
                                                 if (unit12 == 10)
                                                     FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = "0L";
                                                 else
-                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = ((float)readdata[readindex - 1, 6] / Math.Pow(10, Point[unit2])).ToString(Pointstr[unit2]) + Show_Uint[unit12];
+                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = ((float)readdata[readindex - 1, 6] / Math.Pow(10, Point[unit2])).ToString(Pointstr[unit2]) + Show_Unit[unit12];
                                                 if (unit22 == 10)
                                                     FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = "0L";
                                                 else
-                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = ((float)readdata[readindex - 1, 7] / Math.Pow(10, Point[unit21])).ToString(Pointstr[unit21]) + Show_Uint[unit22];
+                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = ((float)readdata[readindex - 1, 7] / Math.Pow(10, Point[unit21])).ToString(Pointstr[unit21]) + Show_Unit[unit22];
                                             }
 
                                         }
@@ -484,7 +484,7 @@ namespace ES3002E
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "Direct current resistance";
                                         if (unit11 != 10)
                                             {
-                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Uint[unit11];
+                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Unit[unit11];
                                                  
                                             }
                                             else
@@ -509,15 +509,15 @@ namespace ES3002E
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "Earth resistivity";
                                         if (unit11 != 10)
                                             {
-                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Uint[unit11];
+                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Unit[unit11];
                                                 if (unit12 == 10)
                                                     FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = "0L";
                                                 else
-                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = ((float)readdata[readindex - 1, 6] / Math.Pow(10, Point[unit2])).ToString(Pointstr[unit2]) + Show_Uint[unit12];
+                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = ((float)readdata[readindex - 1, 6] / Math.Pow(10, Point[unit2])).ToString(Pointstr[unit2]) + Show_Unit[unit12];
                                                 if (unit22 == 10)
                                                     FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = "0L";
                                                 else
-                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = ((float)readdata[readindex - 1, 7] / Math.Pow(10, Point[unit21])).ToString(Pointstr[unit21]) + Show_Uint[unit22];
+                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = ((float)readdata[readindex - 1, 7] / Math.Pow(10, Point[unit21])).ToString(Pointstr[unit21]) + Show_Unit[unit22];
                                             }
                                             else
                                             {
@@ -536,7 +536,7 @@ namespace ES3002E
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "Alternating current";
                                         if (unit11 != 10)
                                             {
-                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Uint[unit11];
+                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Unit[unit11];
 
                                             }
                                             else
@@ -554,7 +554,7 @@ namespace ES3002E
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "Double clamp resistor";
                                         if (unit11 != 10)
                                             {
-                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Uint[unit11];
+                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Unit[unit11];
 
                                             }
                                             else
@@ -572,7 +572,7 @@ namespace ES3002E
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "Direct voltage";
                                         if (unit11 != 10)
                                             {
-                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Uint[unit11];
+                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Unit[unit11];
 
                                             }
                                             else
