@@ -182,13 +182,13 @@ namespace ES3002E
             if (Serial_Flag == 1)
             { 
                 int i = 0;
+                int point1 = 0;
+                int point2 = 0;
+
                 int unit1 = 0;
                 int unit2 = 0;
-
-                int unit11 = 0;
-                int unit12 = 0;
-                int unit21 = 0;
-                int unit22 = 0;
+                int point3 = 0;
+                int unit3 = 0;
                 int modes = 0;
                 int saves = 0;
                 // Batches of 5 bytes or fewer are discarded without parsing.
@@ -222,14 +222,14 @@ namespace ES3002E
                                 data[0, 2] = RxData[i + 9] << 8;
                                 data[0, 2] += RxData[i + 10];
                                 data[0, 3] = RxData[i + 11];
-                                unit1 = data[0, 3] & 0xf;
-                                unit11 = (data[0, 3] & 0xf0) >> 4;
+                                point1 = data[0, 3] & 0xf;
+                                unit1 = (data[0, 3] & 0xf0) >> 4;
                                 data[0, 4] = RxData[i + 12];
-                                unit2 = data[0, 4] & 0xf;
-                                unit12 = (data[0, 4] & 0xf0) >> 4;
+                                point2 = data[0, 4] & 0xf;
+                                unit2 = (data[0, 4] & 0xf0) >> 4;
                                 data[0, 5] = RxData[i + 13];
-                                unit21 = data[0, 5] & 0xf;
-                                unit22 = (data[0, 5] & 0xf0) >> 4;
+                                point3 = data[0, 5] & 0xf;
+                                unit3 = (data[0, 5] & 0xf0) >> 4;
                                 data[0, 6] = RxData[i + 14];
                                 modes=mode = data[0, 6];
                                 data[0, 7] = RxData[i + 15];
@@ -246,13 +246,13 @@ namespace ES3002E
                                 if (saves == 2)
                                     {
                                         text = 0;
-                                        if (unit11 != 10)
+                                        if (unit1 != 10)
                                         {
-                                            FromShow.m_FromShow.textBox2.Text = ((float)data[0, 0] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Unit[unit11];
+                                            FromShow.m_FromShow.textBox2.Text = ((float)data[0, 0] / Math.Pow(10, Point[point1])).ToString(Pointstr[point1]) + Show_Unit[unit1];
 
                                             // 11 in both secondary unit bytes marks them as having
                                             // no value.
-                                            if (unit12 == 11 && unit22 == 11)
+                                            if (unit2 == 11 && unit3 == 11)
                                             {
                                                 FromShow.m_FromShow.textBox3.Text = "---";
                                                 FromShow.m_FromShow.textBox4.Text = "---";
@@ -260,14 +260,14 @@ namespace ES3002E
                                             else
                                             {
                                                 // High nibble 10 means overload.
-                                                if (unit12 == 10)
+                                                if (unit2 == 10)
                                                     FromShow.m_FromShow.textBox3.Text = "0L";
                                                 else
-                                                    FromShow.m_FromShow.textBox3.Text = ((float)data[0, 1] / Math.Pow(10, Point[unit2])).ToString(Pointstr[unit2]) + Show_Unit[unit12];
-                                                if (unit22 == 10)
+                                                    FromShow.m_FromShow.textBox3.Text = ((float)data[0, 1] / Math.Pow(10, Point[point2])).ToString(Pointstr[point2]) + Show_Unit[unit2];
+                                                if (unit3 == 10)
                                                     FromShow.m_FromShow.textBox4.Text = "0L";
                                                 else
-                                                    FromShow.m_FromShow.textBox4.Text = ((float)data[0, 2] / Math.Pow(10, Point[unit21])).ToString(Pointstr[unit21]) + Show_Unit[unit22];
+                                                    FromShow.m_FromShow.textBox4.Text = ((float)data[0, 2] / Math.Pow(10, Point[point3])).ToString(Pointstr[point3]) + Show_Unit[unit3];
                                             }
                                         }
                                         else
@@ -276,7 +276,7 @@ namespace ES3002E
                                             // values as overload, unless they are marked as
                                             // absent.
                                             FromShow.m_FromShow.textBox2.Text = "0L";
-                                            if (unit12 == 11 && unit22 == 11)
+                                            if (unit2 == 11 && unit3 == 11)
                                             {
                                                 FromShow.m_FromShow.textBox3.Text = "---";
                                                 FromShow.m_FromShow.textBox4.Text = "---";
@@ -369,17 +369,17 @@ namespace ES3002E
                                         // other kind gets a row holding only its number.
                                         if(readdata[readindex - 1, 0] == 1)
                                         {
-                                            unit1 = RxData[i+8] & 0xf;
-                                            unit11 = (RxData[i+8] &0xf0) >> 4;
+                                            point1 = RxData[i+8] & 0xf;
+                                            unit1 = (RxData[i+8] &0xf0) >> 4;
                                             if (Language == 1)
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "交流电压";
                                         else
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "Alternating voltage";
-                                        Console.WriteLine(unit1);
-                                            Console.WriteLine(unit11);
-                                            if (unit11 != 10)
+                                        Console.WriteLine(point1);
+                                            Console.WriteLine(unit1);
+                                            if (unit1 != 10)
                                             {
-                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Unit[unit11];
+                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[point1])).ToString(Pointstr[point1]) + Show_Unit[unit1];
 
                                             }
                                             else
@@ -390,29 +390,29 @@ namespace ES3002E
                                     }
                                     else if(readdata[readindex - 1, 0] == 2)
                                     {
-                                            unit1 = RxData[i + 8] & 0xf;
-                                            unit11 = (RxData[i + 8] & 0xf0) >> 4;
-                                            unit2 = RxData[i + 9] & 0xf;
-                                            unit12 = (RxData[i + 9] & 0xf0) >> 4;
-                                            unit21 = RxData[i + 10] & 0xf;
-                                            unit22 = (RxData[i + 10] & 0xf0) >> 4;
+                                            point1 = RxData[i + 8] & 0xf;
+                                            unit1 = (RxData[i + 8] & 0xf0) >> 4;
+                                            point2 = RxData[i + 9] & 0xf;
+                                            unit2 = (RxData[i + 9] & 0xf0) >> 4;
+                                            point3 = RxData[i + 10] & 0xf;
+                                            unit3 = (RxData[i + 10] & 0xf0) >> 4;
                                             if (Language == 1)
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "三/四线选择法";
                                         else
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "Three/four line selection method";
 
-                                        if (unit11 != 10)
+                                        if (unit1 != 10)
                                             {
-                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Unit[unit11];
+                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[point1])).ToString(Pointstr[point1]) + Show_Unit[unit1];
 
-                                                if (unit12 == 10)
+                                                if (unit2 == 10)
                                                     FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = "0L";
                                                 else
-                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = ((float)readdata[readindex - 1, 6]/ Math.Pow(10, Point[unit2])).ToString(Pointstr[unit2]) + Show_Unit[unit12];
-                                                if (unit22 == 10)
+                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = ((float)readdata[readindex - 1, 6]/ Math.Pow(10, Point[point2])).ToString(Pointstr[point2]) + Show_Unit[unit2];
+                                                if (unit3 == 10)
                                                     FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = "0L";
                                                 else
-                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = ((float)readdata[readindex - 1, 7] / Math.Pow(10, Point[unit21])).ToString(Pointstr[unit21]) + Show_Unit[unit22];
+                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = ((float)readdata[readindex - 1, 7] / Math.Pow(10, Point[point3])).ToString(Pointstr[point3]) + Show_Unit[unit3];
                                             }
                                             else
                                             {
@@ -424,41 +424,41 @@ namespace ES3002E
                                     }
                                     else if (readdata[readindex - 1, 0] == 3)
                                     {
-                                            unit1 = RxData[i + 8] & 0xf;
-                                            unit11 = (RxData[i + 8] & 0xf0) >> 4;
-                                            unit2 = RxData[i + 9] & 0xf;
-                                            unit12 = (RxData[i + 9] & 0xf0) >> 4;
-                                            unit21 = RxData[i + 10] & 0xf;
-                                            unit22 = (RxData[i + 10] & 0xf0) >> 4;
+                                            point1 = RxData[i + 8] & 0xf;
+                                            unit1 = (RxData[i + 8] & 0xf0) >> 4;
+                                            point2 = RxData[i + 9] & 0xf;
+                                            unit2 = (RxData[i + 9] & 0xf0) >> 4;
+                                            point3 = RxData[i + 10] & 0xf;
+                                            unit3 = (RxData[i + 10] & 0xf0) >> 4;
                                             if (Language == 1)
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "交流接地电阻";
                                         else
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "Ac ground resistance";
-                                        if (unit11 != 10)
+                                        if (unit1 != 10)
                                         {
-                                            FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Unit[unit11];
-                                            if (unit12 == 11 && unit22 == 11)
+                                            FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[point1])).ToString(Pointstr[point1]) + Show_Unit[unit1];
+                                            if (unit2 == 11 && unit3 == 11)
                                             {
                                                 FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = "---";
                                                 FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = "---";
                                             }
                                             else
                                             {
-                                                if (unit12 == 10)
+                                                if (unit2 == 10)
                                                     FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = "0L";
                                                 else
-                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = ((float)readdata[readindex - 1, 6] / Math.Pow(10, Point[unit2])).ToString(Pointstr[unit2]) + Show_Unit[unit12];
-                                                if (unit22 == 10)
+                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = ((float)readdata[readindex - 1, 6] / Math.Pow(10, Point[point2])).ToString(Pointstr[point2]) + Show_Unit[unit2];
+                                                if (unit3 == 10)
                                                     FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = "0L";
                                                 else
-                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = ((float)readdata[readindex - 1, 7] / Math.Pow(10, Point[unit21])).ToString(Pointstr[unit21]) + Show_Unit[unit22];
+                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = ((float)readdata[readindex - 1, 7] / Math.Pow(10, Point[point3])).ToString(Pointstr[point3]) + Show_Unit[unit3];
                                             }
 
                                         }
                                         else
                                         {
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = "0L";
-                                            if (unit12 == 11 && unit22 == 11)
+                                            if (unit2 == 11 && unit3 == 11)
                                             {
                                                 FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = "---";
                                                 FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = "---";
@@ -472,19 +472,19 @@ namespace ES3002E
                                     }
                                     else if (readdata[readindex - 1, 0] == 4)
                                     {
-                                            unit1 = RxData[i + 8] & 0xf;
-                                            unit11 = (RxData[i + 8] & 0xf0) >> 4;
-                                            unit2 = RxData[i + 9] & 0xf;
-                                            unit12 = (RxData[i + 9] & 0xf0) >> 4;
-                                            unit21 = RxData[i + 10] & 0xf;
-                                            unit22 = (RxData[i + 10] & 0xf0) >> 4;
+                                            point1 = RxData[i + 8] & 0xf;
+                                            unit1 = (RxData[i + 8] & 0xf0) >> 4;
+                                            point2 = RxData[i + 9] & 0xf;
+                                            unit2 = (RxData[i + 9] & 0xf0) >> 4;
+                                            point3 = RxData[i + 10] & 0xf;
+                                            unit3 = (RxData[i + 10] & 0xf0) >> 4;
                                             if (Language == 1)
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "直流电阻";
                                         else
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "Direct current resistance";
-                                        if (unit11 != 10)
+                                        if (unit1 != 10)
                                             {
-                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Unit[unit11];
+                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[point1])).ToString(Pointstr[point1]) + Show_Unit[unit1];
                                                  
                                             }
                                             else
@@ -497,27 +497,27 @@ namespace ES3002E
                                     }
                                     else if (readdata[readindex - 1, 0] == 5)
                                     {
-                                            unit1 = RxData[i + 8] & 0xf;
-                                            unit11 = (RxData[i + 8] & 0xf0) >> 4;
-                                            unit2 = RxData[i + 9] & 0xf;
-                                            unit12 = (RxData[i + 9] & 0xf0) >> 4;
-                                            unit21 = RxData[i + 10] & 0xf;
-                                            unit22 = (RxData[i + 10] & 0xf0) >> 4;
+                                            point1 = RxData[i + 8] & 0xf;
+                                            unit1 = (RxData[i + 8] & 0xf0) >> 4;
+                                            point2 = RxData[i + 9] & 0xf;
+                                            unit2 = (RxData[i + 9] & 0xf0) >> 4;
+                                            point3 = RxData[i + 10] & 0xf;
+                                            unit3 = (RxData[i + 10] & 0xf0) >> 4;
                                             if (Language == 1)
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "土壤电阻率";
                                         else
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "Earth resistivity";
-                                        if (unit11 != 10)
+                                        if (unit1 != 10)
                                             {
-                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Unit[unit11];
-                                                if (unit12 == 10)
+                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[point1])).ToString(Pointstr[point1]) + Show_Unit[unit1];
+                                                if (unit2 == 10)
                                                     FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = "0L";
                                                 else
-                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = ((float)readdata[readindex - 1, 6] / Math.Pow(10, Point[unit2])).ToString(Pointstr[unit2]) + Show_Unit[unit12];
-                                                if (unit22 == 10)
+                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[3].Value = ((float)readdata[readindex - 1, 6] / Math.Pow(10, Point[point2])).ToString(Pointstr[point2]) + Show_Unit[unit2];
+                                                if (unit3 == 10)
                                                     FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = "0L";
                                                 else
-                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = ((float)readdata[readindex - 1, 7] / Math.Pow(10, Point[unit21])).ToString(Pointstr[unit21]) + Show_Unit[unit22];
+                                                    FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[4].Value = ((float)readdata[readindex - 1, 7] / Math.Pow(10, Point[point3])).ToString(Pointstr[point3]) + Show_Unit[unit3];
                                             }
                                             else
                                             {
@@ -528,15 +528,15 @@ namespace ES3002E
                                         }
                                     else if (readdata[readindex - 1, 0] == 6)
                                     {
-                                            unit1 = RxData[i + 8] & 0xf;
-                                            unit11 = (RxData[i + 8] & 0xf0) >> 4;
+                                            point1 = RxData[i + 8] & 0xf;
+                                            unit1 = (RxData[i + 8] & 0xf0) >> 4;
                                             if (Language == 1)
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "交流电流";
                                         else
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "Alternating current";
-                                        if (unit11 != 10)
+                                        if (unit1 != 10)
                                             {
-                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Unit[unit11];
+                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[point1])).ToString(Pointstr[point1]) + Show_Unit[unit1];
 
                                             }
                                             else
@@ -546,15 +546,15 @@ namespace ES3002E
                                     }
                                     else if (readdata[readindex - 1, 0] == 7)
                                     {
-                                            unit1 = RxData[i + 8] & 0xf;
-                                            unit11 = (RxData[i + 8] & 0xf0) >> 4;
+                                            point1 = RxData[i + 8] & 0xf;
+                                            unit1 = (RxData[i + 8] & 0xf0) >> 4;
                                             if (Language == 1)
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "双钳电阻";
                                         else
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "Double clamp resistor";
-                                        if (unit11 != 10)
+                                        if (unit1 != 10)
                                             {
-                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Unit[unit11];
+                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[point1])).ToString(Pointstr[point1]) + Show_Unit[unit1];
 
                                             }
                                             else
@@ -564,15 +564,15 @@ namespace ES3002E
                                     }
                                     else if (readdata[readindex - 1, 0] == 8)
                                     {
-                                            unit1 = RxData[i + 8] & 0xf;
-                                            unit11 = (RxData[i + 8] & 0xf0) >> 4;
+                                            point1 = RxData[i + 8] & 0xf;
+                                            unit1 = (RxData[i + 8] & 0xf0) >> 4;
                                             if (Language == 1)
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "直流电压";
                                         else
                                             FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[1].Value = "Direct voltage";
-                                        if (unit11 != 10)
+                                        if (unit1 != 10)
                                             {
-                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[unit1])).ToString(Pointstr[unit1]) + Show_Unit[unit11];
+                                                FromShow.m_FromShow.dataGridView.Rows[rowIndex].Cells[2].Value = ((float)readdata[readindex - 1, 5] / Math.Pow(10, Point[point1])).ToString(Pointstr[point1]) + Show_Unit[unit1];
 
                                             }
                                             else
