@@ -189,8 +189,6 @@ namespace ES3002E
                 int unit2 = 0;
                 int point3 = 0;
                 int unit3 = 0;
-                int modes = 0;
-                int saves = 0;
                 // Batches of 5 bytes or fewer are discarded without parsing.
                 while (i < RxSaveNumber&& RxSaveNumber > 5)
                 {
@@ -231,19 +229,19 @@ namespace ES3002E
                                 point3 = data[0, 5] & 0xf;
                                 unit3 = (data[0, 5] & 0xf0) >> 4;
                                 data[0, 6] = RxData[i + 14];
-                                modes=mode = data[0, 6];
+                                mode = data[0, 6];
                                 data[0, 7] = RxData[i + 15];
-                                saves=save = data[0, 7];
+                                save = data[0, 7];
                                 // Skipped once a type below 3 has been stored.
                                 if(type >= 3)
                                 type = RxData[i + 16];
                                 // Live values are shown only when the device screen matches
                                 // LCDmode.
-                                if (modes == LCDmode)
+                                if (mode == LCDmode)
                                 {
                                 // Save state 2 means the test has finished, so the values are
                                 // displayed.
-                                if (saves == 2)
+                                if (save == 2)
                                     {
                                         text = 0;
                                         if (unit1 != 10)
@@ -288,7 +286,7 @@ namespace ES3002E
                                             }
                                         }
                                         // Modes 6 and above get no "finished" text.
-                                        if (modes <6)
+                                        if (mode <6)
                                         {
                                             if (Language == 1)
                                             FromShow.m_FromShow.label10.Text = "测试完成";
@@ -298,7 +296,7 @@ namespace ES3002E
                                         else
                                         FromShow.m_FromShow.label10.Text = "";
                                 }
-                                else if (saves == 1)
+                                else if (save == 1)
                                 {
                                     // Save state 1 means a test is running.
                                     if (text == 1)
@@ -324,7 +322,7 @@ namespace ES3002E
                                     text = 0;
                                 }
                                 }
-                                else if (modes != LCDmode && modes >= 0)
+                                else if (mode != LCDmode && mode >= 0)
                                 {
                                     // The device shows a different screen. The live values are
                                     // left as they were, and the user is asked to switch.
