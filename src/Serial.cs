@@ -724,7 +724,7 @@ namespace ES3002E
                         FromShow.m_FromShow.SerialBox.Text = ss[Connect_num].ToString();
                         FromShow.m_FromShow.serialPort.PortName = FromShow.m_FromShow.SerialBox.Text;
                         // The meter link runs at 115200 baud.
-                        FromShow.m_FromShow.serialPort.BaudRate = Convert.ToInt32("115200");
+                        FromShow.m_FromShow.serialPort.BaudRate = 115200;
                         FromShow.m_FromShow.serialPort.Open();
                         if (Language == 1)
                         FromShow.m_FromShow.serial_state.Text = "正在连接。。。";
