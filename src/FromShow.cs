@@ -62,7 +62,7 @@ namespace ES3002E
         {
             if (Serial.save == 1)
             {
-                Serial.text = 1;
+                Serial.SaveFailed_Flag = 1;
             }
             else
             {

@@ -70,7 +70,7 @@ namespace ES3002E
         /// When 1, a running test is reported as blocking a save. It is reset to 0 when the device,
         /// in the matching mode, reports a finished or idle state.
         /// </summary>
-        public static int text = 0;
+        public static int SaveFailed_Flag = 0;
         /// <summary>
         /// 3 marks the type as unknown. Each handshake reply overwrites it while it is 3 or more,
         /// so the first value below 3 sticks until a reconnect sets it back to 3.
@@ -243,7 +243,7 @@ namespace ES3002E
                                 // displayed.
                                 if (save == 2)
                                     {
-                                        text = 0;
+                                        SaveFailed_Flag = 0;
                                         if (unit1 != 10)
                                         {
                                             FromShow.m_FromShow.textBox2.Text = ((float)data[0, 0] / Math.Pow(10, Point[point1])).ToString(Pointstr[point1]) + Show_Unit[unit1];
@@ -299,7 +299,7 @@ namespace ES3002E
                                 else if (save == 1)
                                 {
                                     // Save state 1 means a test is running.
-                                    if (text == 1)
+                                    if (SaveFailed_Flag == 1)
                                     {
                                         if (Language == 1)
                                         FromShow.m_FromShow.label10.Text = "测试中,无法保存";
@@ -319,7 +319,7 @@ namespace ES3002E
                                     // Any other save state clears the status line and the pending
                                     // save warning.
                                     FromShow.m_FromShow.label10.Text = "";
-                                    text = 0;
+                                    SaveFailed_Flag = 0;
                                 }
                                 }
                                 else if (mode != LCDmode && mode >= 0)
