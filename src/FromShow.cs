@@ -33,7 +33,7 @@ namespace ES3002E
 
         private void uploadTimer_Tick(object sender, EventArgs e)
         {
-            Serial.Serial_Connect1();
+            Serial.Serial_Upload();
         }
 
         // Serial_Process's 0x81 branch requests the following records and ends the download.

@@ -753,7 +753,7 @@ namespace ES3002E
         /// Resends the current record request while a download runs, so a lost reply is retried
         /// with the same record number.
         /// </summary>
-        public static void Serial_Connect1()
+        public static void Serial_Upload()
         {
             if (Upload_Flag == 1)
             {
