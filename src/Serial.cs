@@ -644,22 +644,22 @@ namespace ES3002E
         /// fits the 25-byte buffer. Example: CMD_HandShake gives FF AA 04 80 F0 00 15. Write
         /// failures, such as a closed port, are ignored.
         /// </summary>
-        public static void Send_data(byte[] str, byte len)
+        public static void Send_data(byte[] payload, byte len)
         {
-            byte[] a=new byte[25];
+            byte[] frame=new byte[25];
             int trailer = 21;
-            a[0] = 0xFF;
-            a[1] = 0xAA;
-            a[2] =(byte)( len+2);
+            frame[0] = 0xFF;
+            frame[1] = 0xAA;
+            frame[2] =(byte)( len+2);
             for (byte i = 0; i < len; i++)
             {
-                a[i+3] = str[i];
+                frame[i+3] = payload[i];
             }
-            a[len + 3] = (byte)(trailer >> 8);
-            a[len + 4] = (byte)trailer;
+            frame[len + 3] = (byte)(trailer >> 8);
+            frame[len + 4] = (byte)trailer;
             try
             {
-                FromShow.m_FromShow.serialPort.Write(a, 0, len + 5);
+                FromShow.m_FromShow.serialPort.Write(frame, 0, len + 5);
             }
                 catch(Exception ex) { }
         }
@@ -705,7 +705,7 @@ namespace ES3002E
             }
             if (Connect_Flag == 0)
             {
-                var ss = FromShow.m_FromShow.SerialBox.Items;
+                var ports = FromShow.m_FromShow.SerialBox.Items;
                 try
                 {
                     // Closed first because PortName cannot be changed on an open port. Errors from
@@ -713,7 +713,7 @@ namespace ES3002E
                     FromShow.m_FromShow.serialPort.Close();
                 }
                 catch (Exception ex) { }
-                if (Connect_num < ss.Count)
+                if (Connect_num < ports.Count)
                 {
                     try
                     {
@@ -721,7 +721,7 @@ namespace ES3002E
                         // port. Connect_num advances even when Open fails, so a bad port is passed
                         // over next time.
                         HandShake_Flag = 1;
-                        FromShow.m_FromShow.SerialBox.Text = ss[Connect_num].ToString();
+                        FromShow.m_FromShow.SerialBox.Text = ports[Connect_num].ToString();
                         FromShow.m_FromShow.serialPort.PortName = FromShow.m_FromShow.SerialBox.Text;
                         // The meter link runs at 115200 baud.
                         FromShow.m_FromShow.serialPort.BaudRate = 115200;
